@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Button handlers for the main menu; each plays the click sound, then loads a scene by build
+/// index.
+/// </summary>
+public class GameMenu : MonoBehaviour
+{
+    public AudioSource audioPlayer; //Initializes an audioSource component for audio manipulation
+    public void PlayButton()
+    {
+        audioPlayer.Play(); //Plays the audio
+    }
+
+    public void StartGame()
+    {
+        PlayButton();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(1); //Goes to the starting menu
+    }
+
+    public void GetHelp()
+    {
+        PlayButton();
+        UnityEngine.SceneManagement.SceneManager.LoadScene(2); //Goes to the tutorial for TTT
+    }
+}
