@@ -17,9 +17,8 @@ public class MusicPlayer : MonoBehaviour
         }
         else
         {
-            // The later copy still runs the lines below during this frame and starts playing
-            // before it is destroyed.
             Destroy(gameObject); //Destroys any other music players created after the first one
+            return;
         }
         playMusic = gameObject.GetComponent<AudioSource>();
         playMusic.Play(); //Plays music on loop
