@@ -199,7 +199,7 @@ namespace UnityEngine
         /// <summary>One frame: Start where not yet run, Update, then destroys and a scene load.</summary>
         public static void Step()
         {
-            List<MonoBehaviour> behaviours = live.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            MonoBehaviour[] behaviours = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (MonoBehaviour behaviour in behaviours)
                 if (started.Add(behaviour)) Call(behaviour, "Start");
             foreach (MonoBehaviour behaviour in behaviours)
