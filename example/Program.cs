@@ -56,10 +56,10 @@ public static class Program
         Frames();
     }
 
-    static void Frames() //One frame for the input, one for what it loaded or made to start
+    static void Frames() //A second of frames: the input, what it loaded or made to start, and the sounds played out
     {
-        PlayerLoop.Step();
-        PlayerLoop.Step();
+        for (int frame = 0; frame < 60; frame++)
+            PlayerLoop.Step();
         Console.WriteLine(Screen());
     }
 
@@ -89,11 +89,12 @@ public static class Program
     static GameObject[] MainMenu()
     {
         menu = new GameObject("Main menu");
-        menu.AddComponent<GameMenu>().audioPlayer = Sound(menu, "ButtonClick");
+        var click = new GameObject("Button click");
+        menu.AddComponent<GameMenu>().audioPlayer = Sound(click, "ButtonClick");
         var music = new GameObject("Music");
         music.AddComponent<MusicPlayer>();
         Sound(music, "Music");
-        return new[] { menu, music };
+        return new[] { menu, click, music };
     }
 
     static GameObject[] Game()
@@ -135,8 +136,9 @@ public static class Program
     static GameObject[] Tutorial()
     {
         menu = new GameObject("Tutorial");
-        menu.AddComponent<StartingMenu>().menuButton = Sound(menu, "ButtonClick");
-        return new[] { menu };
+        var click = new GameObject("Button click");
+        menu.AddComponent<StartingMenu>().menuButton = Sound(click, "ButtonClick");
+        return new[] { menu, click };
     }
 
     static AudioSource Sound(GameObject owner, string clip)
@@ -146,7 +148,7 @@ public static class Program
         return source;
     }
 
-    static AudioClip Clip(string name) => new AudioClip { name = name };
+    static AudioClip Clip(string name) => new AudioClip { name = name, length = 0.5f };
 
     static Sprite Art(string name) => new Sprite { name = name };
 }

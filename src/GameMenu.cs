@@ -10,6 +10,8 @@ public class GameMenu : MonoBehaviour
     public void PlayButton()
     {
         audioPlayer.Play(); //Plays the audio
+        DontDestroyOnLoad(audioPlayer.gameObject); //Keeps the click playing through the scene load
+        Destroy(audioPlayer.gameObject, audioPlayer.clip.length); //Then removes it once played
     }
 
     public void StartGame()

@@ -9,6 +9,8 @@ public class StartingMenu : MonoBehaviour
     public void PlayButton()
     {
         menuButton.Play();
+        DontDestroyOnLoad(menuButton.gameObject); //Keeps the click playing through the scene load
+        Destroy(menuButton.gameObject, menuButton.clip.length); //Then removes it once played
     }
 
     public void BackToMain()

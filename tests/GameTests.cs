@@ -47,7 +47,7 @@ public class GameTests
     [Fact]
     public void MainMenuOpensTheGameAndTheTutorial()
     {
-        Assert.Contains("sound: ButtonClick\nscene 1", Start("button StartGame"));
+        Assert.Contains("sound: ButtonClick\nscene 1", Start("button StartGame")); //Not cut off by the load
         Assert.Contains("sound: ButtonClick\nscene 2", Start("button GetHelp"));
     }
 
@@ -60,6 +60,8 @@ public class GameTests
         Assert.Contains("sound: ButtonClick\nscene 1", Type("button StartGame"));
         Start("button GetHelp");
         Assert.Contains("sound: ButtonClick\nscene 2", Type("button GetHelp"));
+        Assert.DoesNotContain("sound cut", Type("button GetHelp"));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<UnityEngine.AudioSource>(), s => s.gameObject.name == "Button click"); //The played ones are gone
     }
 
     [Fact]
@@ -138,7 +140,8 @@ public class GameTests
         Assert.All(cells, cell => Assert.Equal("Plate/white", Cell(cell)));
         Assert.Contains("game over sign: hidden", Program.Screen());
         Type(Clicks("0 0", "0 1", "0 2"));
-        Assert.Contains("sound: BackToMenu\nscene 0", Type("key m"));
+        Assert.Contains("sound: BackToMenu\n", Type("key m"));
+        Assert.StartsWith("scene 0", Program.Screen());
     }
 
     [Fact]

@@ -29,7 +29,7 @@ namespace UnityEngine.SceneManagement
         {
             if (next == null) return;
             List<GameObject> keep = PlayerLoop.kept.SelectMany(PlayerLoop.Tree).ToList();
-            PlayerLoop.live.RemoveAll(g => !keep.Contains(g));
+            PlayerLoop.Remove(PlayerLoop.live.Where(g => !keep.Contains(g)).ToList());
             active.buildIndex = next.Value;
             next = null;
             PlayerLoop.Wake(scenes[active.buildIndex]());

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine, which these machines lack: only the members that the scripts in
 // src/ and the start call, doing the work the scripts rely on. It is the speaker too: each sound
-// played is written out as a line that names its clip.
+// played is written out as a line that names its clip, and so is one cut off before its end.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,10 +45,10 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Removes the object and its children at the end of the frame; null is ignored.</summary>
-        public static void Destroy(Object obj)
+        /// <summary>Removes the object and its children at the end of the frame t seconds on; null is ignored.</summary>
+        public static void Destroy(Object obj, float t = 0)
         {
-            if (obj is GameObject gameObject) PlayerLoop.doomed.Add(gameObject);
+            if (obj is GameObject gameObject) PlayerLoop.doomed[gameObject] = PlayerLoop.time + t;
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -129,7 +129,10 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        public float length; //In seconds
+    }
 
     public class SpriteRenderer : Component
     {
@@ -142,8 +145,16 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
+        internal AudioClip sounding; //The clip last played, heard until the time `until`
+        internal float until;
         public void Play() => PlayOneShot(clip);
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) => Console.WriteLine("sound: " + clip.name);
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1)
+        {
+            Console.WriteLine("sound: " + clip.name);
+            sounding = clip;
+            until = PlayerLoop.time + clip.length;
+        }
     }
 
     public struct Color
@@ -180,7 +191,10 @@ namespace UnityEngine
     /// <summary>Stand-in only: the frames that the host steps, and the live objects they run.</summary>
     public static class PlayerLoop
     {
-        internal static readonly List<GameObject> live = new List<GameObject>(), doomed = new List<GameObject>();
+        internal static float time; //In seconds; each frame takes a sixtieth
+        internal static readonly List<GameObject> live = new List<GameObject>();
+        internal static readonly Dictionary<GameObject, float> doomed = new Dictionary<GameObject, float>(); //With the time each goes
+
         internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
@@ -196,19 +210,28 @@ namespace UnityEngine
                 Call(behaviour, "Awake");
         }
 
-        /// <summary>One frame: Start where not yet run, Update, then destroys and a scene load.</summary>
+        /// <summary>One frame: Start where not yet run, Update, then the destroys due and a scene load.</summary>
         public static void Step()
         {
+            time += 1f / 60;
             MonoBehaviour[] behaviours = Object.FindObjectsOfType<MonoBehaviour>();
             foreach (MonoBehaviour behaviour in behaviours)
                 if (started.Add(behaviour)) Call(behaviour, "Start");
             foreach (MonoBehaviour behaviour in behaviours)
                 Call(behaviour, "Update");
             Input.down.Clear();
-            foreach (GameObject gone in doomed.SelectMany(Tree).ToList())
-                live.Remove(gone);
-            doomed.Clear();
+            List<GameObject> due = doomed.Keys.Where(g => doomed[g] <= time).ToList();
+            Remove(due.SelectMany(Tree));
+            due.ForEach(g => doomed.Remove(g));
             SceneManager.EndOfFrame();
+        }
+
+        /// <summary>Takes the objects out of the live ones; a sound still playing on them is cut off.</summary>
+        internal static void Remove(IEnumerable<GameObject> objects)
+        {
+            foreach (GameObject gone in objects.Where(live.Remove).ToList())
+                foreach (AudioSource source in gone.components.OfType<AudioSource>().Where(s => s.until > time))
+                    Console.WriteLine("sound cut: " + source.sounding.name);
         }
 
         internal static bool Call(MonoBehaviour behaviour, string methodName)
