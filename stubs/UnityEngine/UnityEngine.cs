@@ -194,7 +194,6 @@ namespace UnityEngine
         internal static float time; //In seconds; each frame takes a sixtieth
         internal static readonly List<GameObject> live = new List<GameObject>();
         internal static readonly Dictionary<GameObject, float> doomed = new Dictionary<GameObject, float>(); //With the time each goes
-
         internal static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
