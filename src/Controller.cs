@@ -78,9 +78,7 @@ public class Controller : MonoBehaviour
         foreach(var plate in plates)
         {
             PlacePlate placePlate = plate.GetComponent<PlacePlate>(); 
-            int[] matrixPos = placePlate.ReturnPosition(); //Grabs the position of the plate with the PlacePlate script
-            string colState = placePlate.colourState; //Grabs the current colour state from the PlacePlate script
-            AddPieceToArray(matrixPos, colState); //Tells the AddPieceToArray method to set the position to a specific colour state (currently empty)
+            AddPieceToArray(placePlate.ReturnPosition(), placePlate.colourState); //Sets the plate's position to its current colour state (currently empty)
         }
 
         // Next(1, 11) yields 1..10, five even and five odd values, giving each colour an even

@@ -20,9 +20,7 @@ public class MakeVisible : MonoBehaviour
     }
 
     void Update() { //Listens out for if the game is over regularly
-        bool isOver = cScript.isGameOver();
-
-        if(isOver == true)
+        if(cScript.isGameOver())
         {
             rend.enabled = true; //If the game is over, make it visible
         }
