@@ -225,12 +225,15 @@ namespace UnityEngine
             SceneManager.EndOfFrame();
         }
 
-        /// <summary>Takes the objects out of the live ones; a sound still playing on them is cut off.</summary>
+        /// <summary>Takes the objects out of the live and the kept ones; a sound still playing on them is cut off.</summary>
         internal static void Remove(IEnumerable<GameObject> objects)
         {
             foreach (GameObject gone in objects.Where(live.Remove).ToList())
+            {
+                kept.Remove(gone);
                 foreach (AudioSource source in gone.components.OfType<AudioSource>().Where(s => s.until > time))
                     Console.WriteLine("sound cut: " + source.sounding.name);
+            }
         }
 
         internal static bool Call(MonoBehaviour behaviour, string methodName)
